@@ -42,6 +42,6 @@ public class GlobalUrlConfigurationTests
     [Fact]
     public void ServesNothingForAVersionWithoutRows()
     {
-        Assert.Equal("", Get("?Version=none" + DateTime.Now.Ticks));
+        Assert.Equal("", Get("?Version=n" + DateTime.Now.Ticks));
     }
 }
