@@ -13,6 +13,13 @@ CREATE TABLE IF NOT EXISTS tbl_GlobalURLConfiguration
     PRIMARY KEY (sVersion, nAPICallId)
 );
 
+CREATE TABLE IF NOT EXISTS tbl_TempGlobalConfigurationData
+(
+    nAPICallId INT,
+    sAPICall VARCHAR(100),
+    sURL VARCHAR(500)
+);
+
 DELIMITER //
 CREATE OR REPLACE PROCEDURE stp_DefaultEntriesForVAPT()
 BEGIN

@@ -40,6 +40,8 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
         {
            
             GlobalUrlConfiguration();
+            if (Request.QueryString["param"] != null)
+                UploadGlobalConfigDetails();
         }
     }
    
@@ -49,7 +51,7 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
         {
             String strOutput = String.Empty;
 
-            string disFilePath = "http://203.0.113.71/GlobalUrlConfiguration.asp?Version=1";
+            string disFilePath = System.Configuration.ConfigurationManager.AppSettings["GlobalUrlConfigurationUrl"];
             var request = (HttpWebRequest)WebRequest.Create(disFilePath);
             request.ContentType = "application/json";
             request.Method = "GET";

@@ -44,4 +44,18 @@ public class GlobalUrlConfigurationTests
     {
         Assert.Equal("", Get("?Version=n" + DateTime.Now.Ticks));
     }
+
+    [Fact]
+    public void UploadLoadsTheServedRowsIntoTheTempTable()
+    {
+        Execute("DELETE FROM tbl_TempGlobalConfigurationData");
+
+        Assert.Equal("", Get("?param=1"));
+
+        foreach (string row in Get("?Version=1").Split(new[] { rowsep }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] values = row.Split(new[] { colsep }, StringSplitOptions.None);
+            Assert.NotEqual(0L, Execute("SELECT COUNT(*) FROM tbl_TempGlobalConfigurationData WHERE nAPICallId = @p0 AND sAPICall = @p1 AND sURL = @p2", values[0], values[1], values[2]));
+        }
+    }
 }
