@@ -71,7 +71,7 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
                 result = streamReader.ReadToEnd();
             }
             // write in text file
-            sw = new StreamWriter(FolderPath + "GlobalConfg.txt", true);
+            sw = new StreamWriter(FolderPath + "GlobalConfg.txt", false);
             sw.WriteLine(result);
 
             sw.Close();

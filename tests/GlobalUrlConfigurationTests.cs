@@ -48,6 +48,7 @@ public class GlobalUrlConfigurationTests
     [Fact]
     public void UploadLoadsTheServedRowsIntoTheTempTable()
     {
+        Assert.Equal("", Get("?param=1"));
         Execute("DELETE FROM tbl_TempGlobalConfigurationData");
 
         Assert.Equal("", Get("?param=1"));
@@ -55,7 +56,7 @@ public class GlobalUrlConfigurationTests
         foreach (string row in Get("?Version=1").Split(new[] { rowsep }, StringSplitOptions.RemoveEmptyEntries))
         {
             string[] values = row.Split(new[] { colsep }, StringSplitOptions.None);
-            Assert.NotEqual(0L, Execute("SELECT COUNT(*) FROM tbl_TempGlobalConfigurationData WHERE nAPICallId = @p0 AND sAPICall = @p1 AND sURL = @p2", values[0], values[1], values[2]));
+            Assert.Equal(1L, Execute("SELECT COUNT(*) FROM tbl_TempGlobalConfigurationData WHERE nAPICallId = @p0 AND sAPICall = @p1 AND sURL = @p2", values[0], values[1], values[2]));
         }
     }
 }
