@@ -85,9 +85,9 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
 
 
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-
+            FT.LogWriter.WriteLog("GlobalURlConfiguration.aspx", "UploadGlobalConfigDetails", ex.ToString(), "FE");
         }
     }
 
