@@ -109,7 +109,6 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
             string strIntialCatalog = string.Empty;
             string strUserName = string.Empty;
             string strPassWord = string.Empty;
-            char EqualTo = Convert.ToChar("=");
             strDataSource = strConn[0].Split('=')[1];
             strIntialCatalog = strConn[1].Split('=')[1];
             strUserName = strConn[2].Split('=')[1];
@@ -164,13 +163,13 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
                     InstanceId = Request.QueryString["InstanceId"].Trim();
                 if (Request.QueryString["ManagerIp"] != null)
                     ManagerIp = Request.QueryString["ManagerIp"].Trim();
-                DataSet ds = ADSDb.ExecuteDataSet("stp_GetGlobalURLConfigurationDetailsNew", (object)Version);
+                DataSet ds = ADSDb.ExecuteDataSet("stp_GetGlobalURLConfigurationDetailsNew", Version);
                 string[] arrcolSeq = colSeq.Trim().Split('|');
                 if (arrcolSeq.Length > 1)
                 {
                     for (int i = 0; i < arrcolSeq.Length; i++)
                     {
-                        this.dtNew.Columns.Add(arrcolSeq[i].Trim().ToString());
+                        this.dtNew.Columns.Add(arrcolSeq[i].Trim());
                     }
                 }
                 if (ds != null && ds.Tables[0].Rows.Count > 0)
@@ -181,11 +180,11 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
                         this.dtNew.Rows.Add(dr);
                         for (int k = 0; k < arrcolSeq.Length; k++)
                         {
-                            string strColVal = ds.Tables[0].Rows[i][arrcolSeq[k].Trim().ToString()].ToString().Replace(".asp", ".aspx");
-                            this.dtNew.Rows[i][arrcolSeq[k].Trim().ToString()] = strColVal.Replace(".aspxx", ".aspx");
+                            string strColVal = ds.Tables[0].Rows[i][arrcolSeq[k].Trim()].ToString().Replace(".asp", ".aspx");
+                            this.dtNew.Rows[i][arrcolSeq[k].Trim()] = strColVal.Replace(".aspxx", ".aspx");
                         }
                     }
-                    strRes = ProcessDataTable(this.dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                    strRes = ProcessDataTable(this.dtNew, colsep, rowsep);
                     Page.Response.Write(strRes);
                     retVal = true;
                 }
@@ -229,7 +228,7 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
                 }
             }
             sb.Append(rowsep);
-            output = sb.ToString(0, sb.Length);
+            output = sb.ToString();
         }
         catch (Exception ex)
         {
