@@ -51,8 +51,8 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
         {
             String strOutput = String.Empty;
 
-            string disFilePath = System.Configuration.ConfigurationManager.AppSettings["GlobalUrlConfigurationUrl"];
-            var request = (HttpWebRequest)WebRequest.Create(disFilePath);
+            string strUrl = System.Configuration.ConfigurationManager.AppSettings["GlobalUrlConfigurationUrl"];
+            var request = (HttpWebRequest)WebRequest.Create(strUrl);
             request.ContentType = "application/json";
             request.Method = "GET";
             HttpWebResponse response;
@@ -92,7 +92,7 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
     }
 
 
-    public string CreateBcpCmd(string strDestTbl, string strFilePath, string strFieldTerm, String strErrorLogPath, bool IsDpUpload = false)
+    public string CreateBcpCmd(string strDestTbl, string strFilePath, string strRowTerm, String strErrorLogPath, bool IsDpUpload = false)
     {
 
         string strBCPCmd = String.Empty;
@@ -133,7 +133,7 @@ public partial class FrontEnd_GlobalUrlConfiguration : System.Web.UI.Page
 
             strBCPCmd += "\"" + colsep + "\" ";
 
-            strBCPCmd += "-r\"" + strFieldTerm + "\" ";
+            strBCPCmd += "-r\"" + strRowTerm + "\" ";
 
             strBCPCmd += "-b5000";
 
